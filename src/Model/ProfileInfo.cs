@@ -1,0 +1,6 @@
+namespace CPU_DRAM_OC.Model
+{
+    public class ProfileInfo
+    {
+    }
+}
