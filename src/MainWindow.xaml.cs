@@ -547,7 +547,7 @@ namespace CPU_DRAM_OC
                 // DataContext keeps the list so that the ValueChanged handler can turn an index
                 // back into a value for the text.
                 SL_powerlimittime.DataContext = pli;
-                SL_powerlimittime.Maximum = (double)pli.Count;
+                SL_powerlimittime.Maximum = (double)(pli.Count - 1);
 
                 // If the active value is not in the list, neither the slider nor the text is set,
                 // and Active_PLTime keeps its previous value.
@@ -2689,6 +2689,9 @@ namespace CPU_DRAM_OC
                 SetTuning.Tune(21, v5, out t);
                 SetTuning.Tune(22, v6, out t);
                 SetTuning.Tune(25, v7, out t);
+                SetTuning.Tune(23, v8, out t);
+                SetTuning.Tune(73, Convert.ToDecimal(box_reference.Text), out t);
+                SetTuning.Tune(19, Convert.ToDecimal(box_ratio.Text), out t);
 
 
                 EventLog MemoryOCSetting_log = new EventLog();
@@ -3134,7 +3137,7 @@ namespace CPU_DRAM_OC
                 }
                 else
                 {
-                    if (Active_CPUoverrid == SL_CPUoverrid_offset.Value)
+                    if (Active_CPUoverrid_offset == SL_CPUoverrid_offset.Value)
                     {
                         change_CPUVoltage = false;
                     }
@@ -3292,7 +3295,7 @@ namespace CPU_DRAM_OC
 
             if (SL_Init)
             {
-                if (Active_CPUoverrid != SL_CPUoverrid_offset.Value)
+                if (Active_CPUoverrid_offset != SL_CPUoverrid_offset.Value)
                 {
                     change_CPUVoltage = true;
                 }
