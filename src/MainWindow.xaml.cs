@@ -184,10 +184,13 @@ namespace CPU_DRAM_OC
             int get_Checkbtn1 = 0;
             int.TryParse(get_Checkbtn, out get_Checkbtn1);
             // Bit 23 of WMI122 enables CPU OC and bit 24 enables XMP, as tested again in
-            // Check_CPUOC_XMP_Support. If neither bit is set, the window closes.
+            // Check_CPUOC_XMP_Support. If neither bit is set, the loading window and this window
+            // close before the service poll starts, and the program ends.
             if ((get_Checkbtn1 >> 23 & 1) == 0 && (get_Checkbtn1 >> 24 & 1) == 0)
             {
+                loadingW.Close();
                 Close();
+                return;
             }
 
 
