@@ -235,6 +235,7 @@ namespace CPU_DRAM_OC
                 SL_Init = true;
 
             }
+            service.Dispose();
             // After the first tick the interval is 1 s.
             checkService.Interval = TimeSpan.FromSeconds(1);
         }
@@ -397,11 +398,14 @@ namespace CPU_DRAM_OC
 
 
 
+            // Set_CPUOC calls this again, so the handlers are removed before they are added.
+            SystemEvents.PowerModeChanged -= SystemEvents_PowerModeChanged;
             SystemEvents.PowerModeChanged += SystemEvents_PowerModeChanged;
 
             // The timer runs every 100 ms. Only one tick in ten reads the sensors, and the others
             // animate the arcs.
             Read_timer.Interval = TimeSpan.FromMilliseconds(100);
+            Read_timer.Tick -= new EventHandler(Read_timer_Tick);
             Read_timer.Tick += new EventHandler(Read_timer_Tick);
             Read_timer.Start();
 
@@ -617,7 +621,6 @@ namespace CPU_DRAM_OC
                 SL_powerlimit2.Minimum = SL_powerlimit1.Minimum;
                 SL_powerlimit2.Maximum = SL_powerlimit1.Maximum;
 
-                Active_PL2 = SL_powerlimit2.Value;
                 if (isAuto)
                 {
                     if (CPU_Cur_Value.ToString() == "79228162514264337593543950335")
@@ -633,6 +636,8 @@ namespace CPU_DRAM_OC
                 {
                     SL_powerlimit2.Value = Convert.ToDouble(CPU_Cur_Value);
                 }
+
+                Active_PL2 = SL_powerlimit2.Value;
             }
             else
             {
@@ -1795,11 +1800,11 @@ namespace CPU_DRAM_OC
 
 
             //Ratio restrict 
-            byte[] buff = new byte[128];
+            byte[] buff = new byte[65534];
             section = "RATIO";
 
-            // The size is given in characters, so the 128-byte buffer holds 64 UTF-16 characters.
-            // A longer section is cut short.
+            // The size is given in characters, so the buffer holds 32767 UTF-16 characters, the
+            // largest section the call returns.
             GetPrivateProfileSection(section, buff, buff.Length / 2, mydoc);
 
             // The section comes back as null-separated "key=value" entries. Trailing nulls are
@@ -2026,7 +2031,7 @@ namespace CPU_DRAM_OC
                 {
                     timer_temp = 0;
                     decimal get_GPU_temp = Convert.ToDecimal(monitor.GetMonitorValue(2701131777));
-                    String get_GPU_temp_s = Math.Round(get_GPU_temp, 3).ToString("#0.####");
+                    String get_GPU_temp_s = Math.Round(get_GPU_temp, 0).ToString("#0.####");
                     Temp_new = Convert.ToInt16(get_GPU_temp_s);
                     if (Convert.ToInt16(Temp_v.Content) != Temp_new)
                     {
@@ -2085,15 +2090,19 @@ namespace CPU_DRAM_OC
                 // Capacity is in MB, and the counter reports available MB, so the difference is
                 // the memory in use in MB. For example, 16384 total with 6144 free gives 10240 MB
                 // in use, shown as 10 GB and 62% after integer division.
-                ulong get_in_use = MyGarneliaMemory.Capacity - (ulong)ramCounter.NextValue();
+                // If no module was counted, Capacity is 0 and the memory in use is not shown.
+                if (MyGarneliaMemory.Capacity > 0)
+                {
+                    ulong get_in_use = MyGarneliaMemory.Capacity - (ulong)ramCounter.NextValue();
 
-                mem_InUse_bar.Maximum = Math.Round((double)MyGarneliaMemory.Capacity / 1024, 2);
-                mem_InUse_bar.Value = Math.Round((double)get_in_use / 1024, 2);
-                int get_inuse_per = (int)(100 * get_in_use / MyGarneliaMemory.Capacity);
-                String get_inuse_perS = get_inuse_per.ToString();
+                    mem_InUse_bar.Maximum = Math.Round((double)MyGarneliaMemory.Capacity / 1024, 2);
+                    mem_InUse_bar.Value = Math.Round((double)get_in_use / 1024, 2);
+                    int get_inuse_per = (int)(100 * get_in_use / MyGarneliaMemory.Capacity);
+                    String get_inuse_perS = get_inuse_per.ToString();
 
-                memory_utilization_v.Text = get_inuse_perS;
-                mem_usage_bar.Value = get_inuse_per;
+                    memory_utilization_v.Text = get_inuse_perS;
+                    mem_usage_bar.Value = get_inuse_per;
+                }
 
 
                 #endregion
@@ -2694,7 +2703,12 @@ namespace CPU_DRAM_OC
                 SetTuning.Tune(25, v7, out t);
                 SetTuning.Tune(23, v8, out t);
                 SetTuning.Tune(73, Convert.ToDecimal(box_reference.Text), out t);
-                SetTuning.Tune(19, Convert.ToDecimal(box_ratio.Text), out t);
+                // After a reference clock change no ratio may be picked, and the ratio then keeps
+                // its active value.
+                if (box_ratio.Text != "")
+                {
+                    SetTuning.Tune(19, Convert.ToDecimal(box_ratio.Text), out t);
+                }
 
 
                 EventLog MemoryOCSetting_log = new EventLog();
@@ -3397,6 +3411,11 @@ namespace CPU_DRAM_OC
                     SL_ratio5.Value = SL_ratio6.Value;
                 }
 
+                if (SL_ratio6.Value < SL_ratio7.Value)
+                {
+                    SL_ratio7.Value = SL_ratio6.Value;
+                }
+
                 if (SP_ratioOverride.Children.Contains(SP_ratio6))
                 {
                     if (Active_R6 != SL_ratio6.Value)
@@ -3421,6 +3440,11 @@ namespace CPU_DRAM_OC
                 if (SL_ratio7.Value > SL_ratio6.Value)
                 {
                     SL_ratio6.Value = SL_ratio7.Value;
+                }
+
+                if (SL_ratio7.Value < SL_ratio8.Value)
+                {
+                    SL_ratio8.Value = SL_ratio7.Value;
                 }
 
                 if (SP_ratioOverride.Children.Contains(SP_ratio7))
