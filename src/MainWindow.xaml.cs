@@ -88,9 +88,9 @@ namespace CPU_DRAM_OC
         int freq_new = 0;
         int freq_M_new = 0;
         int Temp_new = 0;
-        int GPUfreqfull = 0;
+        int CPUFreqFull = 0;
         int MemoryFreqFull = 0;
-        int GPUTempFull = 0;
+        int TempFull = 0;
         int timer_count = 0;
 
         int Active_profile = 0;
@@ -253,7 +253,7 @@ namespace CPU_DRAM_OC
         }
 
         /// <summary>
-        /// The counters must exist before Upadte_InfoUI starts Read_timer, which reads them.
+        /// The counters must exist before Update_InfoUI starts Read_timer, which reads them.
         /// </summary>
         private void init_xtu()
         {
@@ -286,12 +286,12 @@ namespace CPU_DRAM_OC
             monitor = new CPU_DRAM_OC.Model.MonitorInfo();
             MonitorControls = monitor.GetAvailableMonitors();
              
-            Upadte_InfoUI();
+            Update_InfoUI();
                
 
         }
 
-        private void Upadte_InfoUI()
+        private void Update_InfoUI()
         {
 
             decimal BusClock;
@@ -346,15 +346,15 @@ namespace CPU_DRAM_OC
                 full_clock = (int)Math.Round(BusClock * CPU_max_turbo);
             }
 
-            GPUfreqfull = full_clock;
+            CPUFreqFull = full_clock;
 
-            GPU_max.Content = GPUfreqfull.ToString();
+            GPU_max.Content = CPUFreqFull.ToString();
 
             // The gauge maps 0 to full scale onto -127 to +127 degrees, matching the Arc
             // StartAngle in the XAML. step is full/254 rounded to 0.1. For example, a full scale
             // of 4800 gives a step of 18.9, and 2400 MHz gives round(126.98) - 127 = 0, the top of
             // the arc.
-            double step = Math.Round((double)GPUfreqfull / (double)254, 1);
+            double step = Math.Round((double)CPUFreqFull / (double)254, 1);
             // A full scale below about 13 rounds step to 0. The guard keeps that case from
             // dividing by zero.
             if (step == 0)
@@ -369,9 +369,9 @@ namespace CPU_DRAM_OC
 
             // The Max label's grid is rotated by the current-clock angle, so the label sits at
             // that point on the arc.
-            RotateTransform GPU_s = new RotateTransform(angle_new);
-            GPU_s = new RotateTransform(angle_new);
-            grid_cpu_freq_max.RenderTransform = GPU_s;
+            RotateTransform max_rotate = new RotateTransform(angle_new);
+            max_rotate = new RotateTransform(angle_new);
+            grid_cpu_freq_max.RenderTransform = max_rotate;
 
 
             // The memory gauge scale is the maximum of monitor 17. If that monitor is absent, it
@@ -394,7 +394,7 @@ namespace CPU_DRAM_OC
             
             // The temperature gauge scale is the reported maximum plus 20. For example, a maximum
             // of 100 gives a scale of 120 and a step of 0.5.
-            GPUTempFull = (int)Temp_freq_full + 20;
+            TempFull = (int)Temp_freq_full + 20;
 
 
 
@@ -1552,9 +1552,9 @@ namespace CPU_DRAM_OC
 
             if (TuningControls.Find(x => x.Id == 29) != null)
             {
-                decimal CPU_deviceDefult = TuningControls.Find(x => x.Id == 29).DefaultValue;
+                decimal CPU_deviceDefault = TuningControls.Find(x => x.Id == 29).DefaultValue;
 
-                if (TuningControls.Find(x => x.Id == 29).ActiveValue > CPU_deviceDefult)
+                if (TuningControls.Find(x => x.Id == 29).ActiveValue > CPU_deviceDefault)
                 {
                     get_OC_ON = true;
                 }
@@ -1563,9 +1563,9 @@ namespace CPU_DRAM_OC
 
             if (TuningControls.Find(x => x.Id == 30) != null)
             {
-                decimal CPU_deviceDefult = TuningControls.Find(x => x.Id == 30).DefaultValue;
+                decimal CPU_deviceDefault = TuningControls.Find(x => x.Id == 30).DefaultValue;
 
-                if (TuningControls.Find(x => x.Id == 30).ActiveValue > CPU_deviceDefult)
+                if (TuningControls.Find(x => x.Id == 30).ActiveValue > CPU_deviceDefault)
                 {
                     get_OC_ON = true;
                 }
@@ -1573,9 +1573,9 @@ namespace CPU_DRAM_OC
             }
             if (TuningControls.Find(x => x.Id == 31) != null)
             {
-                decimal CPU_deviceDefult = TuningControls.Find(x => x.Id == 31).DefaultValue;
+                decimal CPU_deviceDefault = TuningControls.Find(x => x.Id == 31).DefaultValue;
 
-                if (TuningControls.Find(x => x.Id == 31).ActiveValue > CPU_deviceDefult)
+                if (TuningControls.Find(x => x.Id == 31).ActiveValue > CPU_deviceDefault)
                 {
                     get_OC_ON = true;
                 }
@@ -1583,9 +1583,9 @@ namespace CPU_DRAM_OC
             }
             if (TuningControls.Find(x => x.Id == 32) != null)
             {
-                decimal CPU_deviceDefult = TuningControls.Find(x => x.Id == 32).DefaultValue;
+                decimal CPU_deviceDefault = TuningControls.Find(x => x.Id == 32).DefaultValue;
 
-                if (TuningControls.Find(x => x.Id == 32).ActiveValue > CPU_deviceDefult)
+                if (TuningControls.Find(x => x.Id == 32).ActiveValue > CPU_deviceDefault)
                 {
                     get_OC_ON = true;
                 }
@@ -1594,9 +1594,9 @@ namespace CPU_DRAM_OC
 
             if (TuningControls.Find(x => x.Id == 42) != null)
             {
-                decimal CPU_deviceDefult = TuningControls.Find(x => x.Id == 42).DefaultValue;
+                decimal CPU_deviceDefault = TuningControls.Find(x => x.Id == 42).DefaultValue;
 
-                if (TuningControls.Find(x => x.Id == 42).ActiveValue > CPU_deviceDefult)
+                if (TuningControls.Find(x => x.Id == 42).ActiveValue > CPU_deviceDefault)
                 {
                     get_OC_ON = true;
                 }
@@ -1605,9 +1605,9 @@ namespace CPU_DRAM_OC
 
             if (TuningControls.Find(x => x.Id == 43) != null)
             {
-                decimal CPU_deviceDefult = TuningControls.Find(x => x.Id == 43).DefaultValue;
+                decimal CPU_deviceDefault = TuningControls.Find(x => x.Id == 43).DefaultValue;
 
-                if (TuningControls.Find(x => x.Id == 43).ActiveValue > CPU_deviceDefult)
+                if (TuningControls.Find(x => x.Id == 43).ActiveValue > CPU_deviceDefault)
                 {
                     get_OC_ON = true;
                 }
@@ -1615,9 +1615,9 @@ namespace CPU_DRAM_OC
             }
             if (TuningControls.Find(x => x.Id == 96) != null)
             {
-                decimal CPU_deviceDefult = TuningControls.Find(x => x.Id == 96).DefaultValue;
+                decimal CPU_deviceDefault = TuningControls.Find(x => x.Id == 96).DefaultValue;
 
-                if (TuningControls.Find(x => x.Id == 96).ActiveValue > CPU_deviceDefult)
+                if (TuningControls.Find(x => x.Id == 96).ActiveValue > CPU_deviceDefault)
                 {
                     get_OC_ON = true;
                 }
@@ -1625,9 +1625,9 @@ namespace CPU_DRAM_OC
             }
             if (TuningControls.Find(x => x.Id == 97) != null)
             {
-                decimal CPU_deviceDefult = TuningControls.Find(x => x.Id == 97).DefaultValue;
+                decimal CPU_deviceDefault = TuningControls.Find(x => x.Id == 97).DefaultValue;
 
-                if (TuningControls.Find(x => x.Id == 97).ActiveValue > CPU_deviceDefult)
+                if (TuningControls.Find(x => x.Id == 97).ActiveValue > CPU_deviceDefault)
                 {
                     get_OC_ON = true;
                 }
@@ -2005,12 +2005,12 @@ namespace CPU_DRAM_OC
             {
                 timer_count = 1;
 
-                //GPU
-                decimal get_GPU_freq = Convert.ToDecimal(monitor.GetMonitorValue(5));
-                String get_GPU_freq_s = Math.Round(get_GPU_freq, 2).ToString("#0.###");
+                //CPU
+                decimal get_cpu_freq = Convert.ToDecimal(monitor.GetMonitorValue(5));
+                String get_cpu_freq_s = Math.Round(get_cpu_freq, 2).ToString("#0.###");
                 // The monitor value is scaled by 1000 for the MHz label. For example, 3.456 rounds
                 // to 3.46 and becomes 3460.
-                freq_new = (int)(Convert.ToDouble(get_GPU_freq_s) * 1000);
+                freq_new = (int)(Convert.ToDouble(get_cpu_freq_s) * 1000);
                 if (Convert.ToInt16(GPU_freq_v.Content) != freq_new)
                 {
                     updateFreqUI = true;
@@ -2030,9 +2030,9 @@ namespace CPU_DRAM_OC
                 if (timer_temp > 5)
                 {
                     timer_temp = 0;
-                    decimal get_GPU_temp = Convert.ToDecimal(monitor.GetMonitorValue(2701131777));
-                    String get_GPU_temp_s = Math.Round(get_GPU_temp, 0).ToString("#0.####");
-                    Temp_new = Convert.ToInt16(get_GPU_temp_s);
+                    decimal get_cpu_temp = Convert.ToDecimal(monitor.GetMonitorValue(2701131777));
+                    String get_cpu_temp_s = Math.Round(get_cpu_temp, 0).ToString("#0.####");
+                    Temp_new = Convert.ToInt16(get_cpu_temp_s);
                     if (Convert.ToInt16(Temp_v.Content) != Temp_new)
                     {
                         updateTempUI = true;
@@ -2109,7 +2109,7 @@ namespace CPU_DRAM_OC
             }
             else
             {
-                #region GPU-UI step
+                #region CPU-UI step
                 if (updateFreqUI)
                 {
 
@@ -2262,14 +2262,14 @@ namespace CPU_DRAM_OC
         #endregion
 
 
-        #region GPU-UI
+        #region CPU-UI
         private void Update_freq_ui(int freq)
         {
             angle_old = Arc_freq.EndAngle;
 
 
-            // This uses the same mapping as Upadte_InfoUI, with GPUfreqfull as the full scale.
-            double step = Math.Round((double)GPUfreqfull / (double)254, 1);
+            // This uses the same mapping as Update_InfoUI, with CPUFreqFull as the full scale.
+            double step = Math.Round((double)CPUFreqFull / (double)254, 1);
             angle_new = (Math.Round(freq / step, 0)) - 127;
         }
 
@@ -2358,7 +2358,7 @@ namespace CPU_DRAM_OC
             angle_old_T = Arc_freq_Temp.EndAngle;
 
 
-            double step = Math.Round((double)GPUTempFull / (double)254, 1);
+            double step = Math.Round((double)TempFull / (double)254, 1);
             angle_new_T = (Math.Round(temp / step, 0)) - 127;
         }
 
@@ -2605,10 +2605,10 @@ namespace CPU_DRAM_OC
             Update_CPUsetUI(false);
 
             SL_Init = true;
-            // Upadte_InfoUI recomputes the gauge scale from the new ratios and starts Read_timer
+            // Update_InfoUI recomputes the gauge scale from the new ratios and starts Read_timer
             // again.
             Read_timer.Stop();
-            Upadte_InfoUI();
+            Update_InfoUI();
 
 
             
