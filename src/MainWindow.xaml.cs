@@ -483,9 +483,8 @@ namespace CPU_DRAM_OC
 
                 for (int t = 0; t < piscount; t++)
                 {
-                    // A value that prints as decimal.MaxValue marks "no limit" in the supported
-                    // list.
-                    if (plis[t].ToString() == "79228162514264337593543950335")
+                    // decimal.MaxValue marks "no limit" in the supported list.
+                    if (plis[t] == decimal.MaxValue)
                     {
                         noMax = true;
                         noMaxPosition = t;
@@ -543,7 +542,7 @@ namespace CPU_DRAM_OC
                 List<Decimal> pli = new List<Decimal>();
                 for (int i = 0; i < plis.Count; i++)
                 {
-                    if (plis[i].ToString() != "79228162514264337593543950335")
+                    if (plis[i] != decimal.MaxValue)
                     {
                         pli.Add(plis[i]);
                     }
@@ -623,7 +622,7 @@ namespace CPU_DRAM_OC
 
                 if (isAuto)
                 {
-                    if (CPU_Cur_Value.ToString() == "79228162514264337593543950335")
+                    if (CPU_Cur_Value == decimal.MaxValue)
                     {
                         SL_powerlimit2.Value = (Pl2_Default / 1000);
                     }
@@ -679,7 +678,7 @@ namespace CPU_DRAM_OC
 
                 for (int t = 0; t < piscount; t++)
                 {
-                    if (plis[t].ToString() == "79228162514264337593543950335")
+                    if (plis[t] == decimal.MaxValue)
                     {
                         noMax = true;
                     }
@@ -691,7 +690,7 @@ namespace CPU_DRAM_OC
 
                     // Active_VR set to -1 records that Auto was active at load. While it holds -1,
                     // the VR slider handler does not track changes.
-                    if (CPU_Cur_Value.ToString() == "79228162514264337593543950335")
+                    if (CPU_Cur_Value == decimal.MaxValue)
                     {
                         check_VRAuto.IsChecked = true;
                         SL_VRlimit.Value = 0;
@@ -2501,7 +2500,7 @@ namespace CPU_DRAM_OC
                 {
                     // decimal.MaxValue is the value the tuning library reports for "no limit".
                     // Writing it back selects Auto for the current limit.
-                    get_value = Convert.ToDecimal("79228162514264337593543950335");
+                    get_value = decimal.MaxValue;
                 }
                 else
                 {
