@@ -302,9 +302,7 @@ namespace CPU_DRAM_OC
             decimal CurrentRatio;
             BusClock = new decimal();
             MaxRatio = new decimal();
-            CPU_max_turbo = new decimal();
             CurrentRatio = new decimal();
-            turbo_max = 0;
             sys_max = 0;
             int full_clock = 0;
             if (TuningControls.Find(x => x.Id == 0) != null)
@@ -320,9 +318,9 @@ namespace CPU_DRAM_OC
             }
             if (TuningControls.Find(x => x.Id == 29) != null)
             {
-                MaxRatio = (decimal)Convert.ToInt16(TuningControls.Find(x => x.Id == 29).GetMaxPossibleValue());
-                CPU_max_turbo = (decimal)Convert.ToInt16(TuningControls.Find(x => x.Id == 29).DefaultValue);
-                sys_max = (decimal)Convert.ToInt16(TuningControls.Find(x => x.Id == 29).ActiveValue);
+                MaxRatio = Convert.ToInt16(TuningControls.Find(x => x.Id == 29).GetMaxPossibleValue());
+                CPU_max_turbo = Convert.ToInt16(TuningControls.Find(x => x.Id == 29).DefaultValue);
+                sys_max = Convert.ToInt16(TuningControls.Find(x => x.Id == 29).ActiveValue);
 
             }
             // full_clock first holds the current clock for the "Max" label. It is then reused as
@@ -354,7 +352,7 @@ namespace CPU_DRAM_OC
             // StartAngle in the XAML. step is full/254 rounded to 0.1. For example, a full scale
             // of 4800 gives a step of 18.9, and 2400 MHz gives round(126.98) - 127 = 0, the top of
             // the arc.
-            double step = Math.Round((double)CPUFreqFull / (double)254, 1);
+            double step = Math.Round((double)CPUFreqFull / 254, 1);
             // A full scale below about 13 rounds step to 0. The guard keeps that case from
             // dividing by zero.
             if (step == 0)
@@ -370,7 +368,6 @@ namespace CPU_DRAM_OC
             // The Max label's grid is rotated by the current-clock angle, so the label sits at
             // that point on the arc.
             RotateTransform max_rotate = new RotateTransform(angle_new);
-            max_rotate = new RotateTransform(angle_new);
             grid_cpu_freq_max.RenderTransform = max_rotate;
 
 
@@ -448,9 +445,9 @@ namespace CPU_DRAM_OC
 
                 if (LoadDefault)
                 {
-                    // The division is done on the uint before the cast, so the fraction is lost.
-                    // For example, 45500 becomes 45.
-                    CPU_Cur_Value = (decimal)(Pl1_Default / 1000);
+                    // The division is done on the uint before the conversion, so the fraction is
+                    // lost. For example, 45500 becomes 45.
+                    CPU_Cur_Value = Pl1_Default / 1000;
 
                     if (CPU_Cur_Value != TuningControls.Find(x => x.Id == 48).ActiveValue)
                     {
@@ -500,7 +497,7 @@ namespace CPU_DRAM_OC
 
                     if (CPU_Cur_Value == plis[noMaxPosition])//noMax situation
                     {
-                        SL_powerlimit1.Value = (double)(Pl1_Default / 1000);
+                        SL_powerlimit1.Value = Pl1_Default / 1000;
                     }
                     else
                     {
@@ -553,7 +550,7 @@ namespace CPU_DRAM_OC
                 // DataContext keeps the list so that the ValueChanged handler can turn an index
                 // back into a value for the text.
                 SL_powerlimittime.DataContext = pli;
-                SL_powerlimittime.Maximum = (double)(pli.Count - 1);
+                SL_powerlimittime.Maximum = pli.Count - 1;
 
                 // If the active value is not in the list, neither the slider nor the text is set,
                 // and Active_PLTime keeps its previous value.
@@ -1126,8 +1123,7 @@ namespace CPU_DRAM_OC
                 ManagementBaseObject retrive = DCharacter.InvokeMethod("GetXMP", null, null);
                 ManagementBaseObject getvalue = (ManagementBaseObject)retrive["Data"];
 
-                var bytes = new byte[256];
-                bytes = (byte[])getvalue.GetPropertyValue("bytes");
+                var bytes = (byte[])getvalue.GetPropertyValue("bytes");
 
                 // For example, bytes 8 to 11 of C8 AF 00 00 give 45000, which the UI divides by
                 // 1000.
@@ -1242,8 +1238,7 @@ namespace CPU_DRAM_OC
                 ManagementBaseObject retrive = DCharacter.InvokeMethod("GetXMP", null, null);
                 ManagementBaseObject getvalue = (ManagementBaseObject)retrive["Data"];
 
-                var bytes = new byte[256];
-                bytes = (byte[])getvalue.GetPropertyValue("bytes");
+                var bytes = (byte[])getvalue.GetPropertyValue("bytes");
 
                 // The header layout is: bytes 0 and 1 version, 16 and 17 voltage unit, 18 and 19
                 // current voltage, 20 and 21 default voltage, all low byte first.
@@ -1281,7 +1276,7 @@ namespace CPU_DRAM_OC
                     SP_Memory.Children.Remove(SP_Memory_voltageSet);
                 }
 
-                uint get_V = new uint();
+                uint get_V;
 
                 // Each profile's voltage sits 22 bytes after its profile base, at offsets 70, 102,
                 // 134 and 166. A stored 0 is shown as 1200.
@@ -2268,14 +2263,12 @@ namespace CPU_DRAM_OC
 
 
             // This uses the same mapping as Update_InfoUI, with CPUFreqFull as the full scale.
-            double step = Math.Round((double)CPUFreqFull / (double)254, 1);
+            double step = Math.Round((double)CPUFreqFull / 254, 1);
             angle_new = (Math.Round(freq / step, 0)) - 127;
         }
 
         private void Update_freq_ui_color(int EndAngle)
         {
-            Brush myBrush = Arc_freq.Fill;
-
             // The angle is shifted to 0 to 254. In the lower half, red falls from 42 to 0 with
             // full green. In the upper half, red rises and green falls.
             EndAngle = EndAngle + 127;
@@ -2314,14 +2307,12 @@ namespace CPU_DRAM_OC
             angle_old_M = Arc_freq_Memory.EndAngle;
 
             // This uses the same mapping, with MemoryFreqFull as the full scale.
-            double step = Math.Round((double)MemoryFreqFull / (double)254, 1);
+            double step = Math.Round((double)MemoryFreqFull / 254, 1);
             angle_new_M = (Math.Round(freq / step, 0)) - 127;
         }
 
         private void Update_Memoryfreq_ui_color(int EndAngle)
         {
-            Brush myBrush = Arc_freq_Memory.Fill;
-
             EndAngle = EndAngle + 127;
             byte r = 0;
             byte g = 0;
@@ -2357,15 +2348,12 @@ namespace CPU_DRAM_OC
             angle_old_T = Arc_freq_Temp.EndAngle;
 
 
-            double step = Math.Round((double)TempFull / (double)254, 1);
+            double step = Math.Round((double)TempFull / 254, 1);
             angle_new_T = (Math.Round(temp / step, 0)) - 127;
         }
 
         private void Update_Temp_ui_color(int EndAngle)
         {
-            Brush myBrush = Arc_freq_Temp.Fill;
-
-
             EndAngle = EndAngle + 127;
             byte r = 0;
             byte g = 0;
@@ -2668,17 +2656,6 @@ namespace CPU_DRAM_OC
                 decimal v6;
                 decimal v7;
                 decimal v8;
-                decimal v9;
-
-                v1 = 0;
-                v2 = 0;
-                v3 = 0;
-                v4 = 0;
-                v5 = 0;
-                v6 = 0;
-                v7 = 0;
-                v8 = 0;
-                v9 = 0;
 
                 v1 = Convert.ToDecimal(box_tCL2.Text);
                 v2 = Convert.ToDecimal(box_tRCD2.Text);
