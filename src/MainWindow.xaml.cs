@@ -473,12 +473,12 @@ namespace CPU_DRAM_OC
 
 
 
-                int piscount = plis.Count();
+                int plis_count = plis.Count();
 
                 bool noMax = false;
                 int noMaxPosition = 0;
 
-                for (int t = 0; t < piscount; t++)
+                for (int t = 0; t < plis_count; t++)
                 {
                     // decimal.MaxValue marks "no limit" in the supported list.
                     if (plis[t] == decimal.MaxValue)
@@ -669,11 +669,11 @@ namespace CPU_DRAM_OC
                 SL_VRlimit.Minimum = Convert.ToDouble(plis[1]);
                 SL_VRlimit.Maximum = Convert.ToDouble(plis[plis.Count - 1]);
 
-                int piscount = plis.Count();
+                int plis_count = plis.Count();
 
                 bool noMax = false;
 
-                for (int t = 0; t < piscount; t++)
+                for (int t = 0; t < plis_count; t++)
                 {
                     if (plis[t] == decimal.MaxValue)
                     {
@@ -1120,8 +1120,8 @@ namespace CPU_DRAM_OC
             try
             {
                 ManagementObject DCharacter = new ManagementObject(@"\\.\root\WMI", "GARNELIA_GET.InstanceName='ACPI\\PNP0C14\\0_0'", null);
-                ManagementBaseObject retrive = DCharacter.InvokeMethod("GetXMP", null, null);
-                ManagementBaseObject getvalue = (ManagementBaseObject)retrive["Data"];
+                ManagementBaseObject retrieve = DCharacter.InvokeMethod("GetXMP", null, null);
+                ManagementBaseObject getvalue = (ManagementBaseObject)retrieve["Data"];
 
                 var bytes = (byte[])getvalue.GetPropertyValue("bytes");
 
@@ -1235,8 +1235,8 @@ namespace CPU_DRAM_OC
             try
             {
                 ManagementObject DCharacter = new ManagementObject(@"\\.\root\WMI", "GARNELIA_GET.InstanceName='ACPI\\PNP0C14\\0_0'", null);
-                ManagementBaseObject retrive = DCharacter.InvokeMethod("GetXMP", null, null);
-                ManagementBaseObject getvalue = (ManagementBaseObject)retrive["Data"];
+                ManagementBaseObject retrieve = DCharacter.InvokeMethod("GetXMP", null, null);
+                ManagementBaseObject getvalue = (ManagementBaseObject)retrieve["Data"];
 
                 var bytes = (byte[])getvalue.GetPropertyValue("bytes");
 
